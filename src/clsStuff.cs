@@ -1,0 +1,25 @@
+using System.Windows.Forms;
+using Easychart.Finance;
+using Easychart.Finance.Win;
+using Easychart.Finance.DataProvider;
+using SolnoRex.Data;
+using SolnoRex.Domain;
+
+
+
+namespace SolnoRex
+{
+    public class clsStuff
+    {
+        public clsStuff()
+        {
+        }
+        public string ConnectionErrror
+        {
+            // Always returns null and discards assigned values, so no connection error is ever
+            // reported.
+            get { return null; }
+            set { }
+        }
+    }
+}
