@@ -316,10 +316,10 @@ namespace SolnoRex
 		private void ChartForm_Closed(object sender, System.EventArgs e)
 		{
 			bool Save = true;
-			// Any mode other than Discard or Prompt saves without asking.
+			// Any mode other than None or Prompt saves without asking.
 			switch(this.SaveMode)
 			{
-				case SolnoRex.SaveMode.Discard:
+				case SolnoRex.SaveMode.None:
 					Save = false;
 					break;
 				case SolnoRex.SaveMode.Prompt:

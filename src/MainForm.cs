@@ -230,6 +230,7 @@ namespace SolnoRex
 			fswIntraday.EnableRaisingEvents = true;
 
 			HistoricalRoot = DataRoot + "Historical\\";
+			if (!Directory.Exists(HistoricalRoot)) Directory.CreateDirectory(HistoricalRoot);
 			fswHistorical = new FileSystemWatcher(HistoricalRoot);
 			fswHistorical.Changed += new FileSystemEventHandler(fsw_Changed);
 			fswHistorical.Created += new FileSystemEventHandler(fsw_Changed);
@@ -1077,7 +1078,7 @@ namespace SolnoRex
 
 				if (demo_mode)
 				{
-					key = exCode.IndexOf(s, 0);
+					key = exCode.IndexOf(s.Split('-')[0], 0);
 					if (key < 0)
 					{
 						frmUnregistered_warning frm = new frmUnregistered_warning();

@@ -2,8 +2,6 @@ using System.Windows.Forms;
 using Easychart.Finance;
 using Easychart.Finance.Win;
 using Easychart.Finance.DataProvider;
-using SolnoRex.Data;
-using SolnoRex.Domain;
 
 
 
