@@ -1,0 +1,153 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Easychart.Finance;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace SolnoRex.Tests
+{
+	/// <summary>
+	/// Runs the tests' window work on one thread, as the program's own UI thread, and answers the
+	/// modal dialogs the program opens.
+	/// </summary>
+	static class Ui
+	{
+		static readonly BlockingCollection<Action> Work = new BlockingCollection<Action>();
+		static readonly Queue<Func<Form, DialogResult>> Answers = new Queue<Func<Form, DialogResult>>();
+		public static readonly List<string> Dialogs = new List<string>();
+
+		static Ui()
+		{
+			Thread t = new Thread(() =>
+			{
+				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+				timer.Tick += (s, e) => AnswerDialog();
+				timer.Start();
+				foreach (Action a in Work.GetConsumingEnumerable())
+					a();
+			});
+			t.IsBackground = true;
+			t.SetApartmentState(ApartmentState.STA);
+			t.Start();
+		}
+
+		/// <summary>
+		/// Runs the test body on the UI thread in a clean program folder.
+		/// </summary>
+		public static void Run(Action Body)
+		{
+			Exception error = null;
+			using (ManualResetEvent done = new ManualResetEvent(false))
+			{
+				Work.Add(() =>
+				{
+					try
+					{
+						Clean();
+						Body();
+					}
+					catch (Exception e)
+					{
+						error = e;
+					}
+					finally
+					{
+						foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+							f.Dispose();
+						Answers.Clear();
+						done.Set();
+					}
+				});
+				done.WaitOne();
+			}
+			if (error != null)
+				throw new Exception(error.Message, error);
+		}
+
+		static void Clean()
+		{
+			Dialogs.Clear();
+			foreach (string d in new[] { "nqdata", "Config", "Other" })
+				if (Directory.Exists(FormulaHelper.Root + d))
+					Directory.Delete(FormulaHelper.Root + d, true);
+			File.Delete(Application.ExecutablePath + ".dat");
+		}
+
+		/// <summary>
+		/// Each modal dialog opened from now on is answered by the next of these.
+		/// </summary>
+		public static void Answer(params DialogResult[] Results)
+		{
+			foreach (DialogResult r in Results)
+				Answers.Enqueue(f => r);
+		}
+		public static void Answer(Func<Form, DialogResult> Answer) => Answers.Enqueue(Answer);
+
+		static void AnswerDialog()
+		{
+			Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Modal && x.Visible);
+			if (f == null || f.DialogResult != DialogResult.None)
+				return;
+			Dialogs.Add(f.GetType().Name + ": " + f.Text);
+			f.DialogResult = Answers.Count > 0 ? Answers.Dequeue()(f) : DialogResult.Cancel;
+		}
+
+		public static void Pump(int Milliseconds = 200)
+		{
+			DateTime end = DateTime.Now.AddMilliseconds(Milliseconds);
+			while (DateTime.Now < end)
+			{
+				Application.DoEvents();
+				Thread.Sleep(10);
+			}
+		}
+
+		public static MainForm Start()
+		{
+			MainForm mf = new MainForm();
+			mf.Show();
+			Pump();
+			return mf;
+		}
+
+		/// <summary>
+		/// Writes a data file: a header, then one bar a day "high_volume_low_close_open_date".
+		/// </summary>
+		public static void WriteNqd(string Folder, string Symbol, string Header, params string[] Bars)
+		{
+			Directory.CreateDirectory(Folder);
+			File.WriteAllText(Path.Combine(Folder, Symbol + ".nqd"), Header + "\n" + string.Join("\n", Bars) + "\n");
+		}
+		public static string Historical => FormulaHelper.Root + "nqdata/Historical";
+
+		public static ChartForm Open(MainForm mf, string Text)
+		{
+			mf.tbSymbol.Text = Text;
+			Call(mf.tbSymbol, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+			Pump();
+			return mf.ActiveMdiChild as ChartForm;
+		}
+
+		public static object Call(object Target, string Method, params object[] Args) =>
+			Target.GetType().GetMethod(Method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(Target, Args);
+		public static T Field<T>(object Target, string Name) =>
+			(T)Target.GetType().GetField(Name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(Target);
+
+		/// <summary>
+		/// Clicks a menu item found by its path of texts, '&' left out.
+		/// </summary>
+		public static void Click(Menu Menu, params string[] Path)
+		{
+			foreach (string text in Path)
+				Menu = Menu.MenuItems.Cast<MenuItem>().First(m => m.Text.Replace("&", "") == text);
+			((MenuItem)Menu).PerformClick();
+			Pump();
+		}
+	}
+}
