@@ -1169,8 +1169,10 @@ namespace SolnoRex
 
 		private void miExit_Click(object sender, System.EventArgs e)
 		{
-			if (sender==miExit) this.SaveMode = SolnoRex.SaveMode.Prompt;
-			else if(sender==miExitSaveAll) this.SaveMode = SolnoRex.SaveMode.All;
+			// A chart's menu merged in shows copies of these items: they are told apart by text.
+			string text = ((MenuItem)sender).Text;
+			if (text==miExit.Text) this.SaveMode = SolnoRex.SaveMode.Prompt;
+			else if(text==miExitSaveAll.Text) this.SaveMode = SolnoRex.SaveMode.All;
 			else this.SaveMode = SolnoRex.SaveMode.None;
 			Close();
 		}

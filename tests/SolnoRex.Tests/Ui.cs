@@ -140,10 +140,12 @@ namespace SolnoRex.Tests
 			(T)Target.GetType().GetField(Name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(Target);
 
 		/// <summary>
-		/// Clicks a menu item found by its path of texts, '&' left out.
+		/// Clicks a menu item of the menu the window shows (merged with the active chart's, whose
+		/// items are copies), found by its path of texts, '&' left out.
 		/// </summary>
-		public static void Click(Menu Menu, params string[] Path)
+		public static void Click(Form Window, params string[] Path)
 		{
+			Menu Menu = Window.ActiveMdiChild?.MergedMenu ?? Window.Menu;
 			foreach (string text in Path)
 				Menu = Menu.MenuItems.Cast<MenuItem>().First(m => m.Text.Replace("&", "") == text);
 			((MenuItem)Menu).PerformClick();

@@ -1,0 +1,30 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Easychart.Finance;
+using Xunit;
+
+namespace SolnoRex.Tests
+{
+	public class ExitTests
+	{
+		[Fact]
+		public void ExitSaveAllSavesTheChartAndTheNextStartReopensIt()
+		{
+			Ui.Run(() =>
+			{
+				MainForm mf = Ui.Start();
+				Ui.WriteNqd(Ui.Historical, "BHP", "BHP_BHP", "46.50_1000_45.50_46.00_45.90_20240102");
+				Ui.Open(mf, "BHP-W");
+
+				Ui.Click(mf, "File", "Exit Save All");
+
+				Assert.True(File.Exists(FormulaHelper.Root + "Config/BHP_WEEK1.dat"));
+				Assert.StartsWith("BHP_Maximized_WEEK1_", new Config().Read("Window0"));
+				ChartForm cf = (ChartForm)Ui.Start().MdiChildren.Single();
+				Assert.Equal("BHP", cf.ChartControl.Symbol);
+				Assert.Equal("WEEK1", cf.ChartControl.CurrentDataCycle.ToString());
+			});
+		}
+	}
+}
