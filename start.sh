@@ -9,4 +9,4 @@ mono stubs/AuthServer/bin/Debug/net48/AuthServer.exe "$PORT" &
 AUTH=$!
 trap 'kill $AUTH' EXIT
 cd src/bin/Debug/net48
-MONO_IOMAP=all http_proxy=http://127.0.0.1:$PORT mono SolnoRex.exe
+MONO_IOMAP=all MONO_MANAGED_WATCHER=1 http_proxy=http://127.0.0.1:$PORT mono SolnoRex.exe
