@@ -19,7 +19,7 @@ namespace SolnoRex.Tests
 	static class Ui
 	{
 		static readonly BlockingCollection<Action> Work = new BlockingCollection<Action>();
-		static readonly Queue<Func<Form, DialogResult>> Answers = new Queue<Func<Form, DialogResult>>();
+		static readonly List<KeyValuePair<string, Func<Form, DialogResult>>> Answers = new List<KeyValuePair<string, Func<Form, DialogResult>>>();
 		public static readonly List<string> Dialogs = new List<string>();
 
 		static Ui()
@@ -80,22 +80,31 @@ namespace SolnoRex.Tests
 		}
 
 		/// <summary>
-		/// Each modal dialog opened from now on is answered by the next of these.
+		/// The next modal dialog of that type is answered so; one no answer is given for is cancelled.
 		/// </summary>
-		public static void Answer(params DialogResult[] Results)
-		{
-			foreach (DialogResult r in Results)
-				Answers.Enqueue(f => r);
-		}
-		public static void Answer(Func<Form, DialogResult> Answer) => Answers.Enqueue(Answer);
+		public static void Answer(string Type, Func<Form, DialogResult> Answer) => Answers.Add(new KeyValuePair<string, Func<Form, DialogResult>>(Type, Answer));
+		public static void Answer(string Type, DialogResult Result) => Answer(Type, f => Result);
 
 		static void AnswerDialog()
 		{
 			Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Modal && x.Visible);
 			if (f == null || f.DialogResult != DialogResult.None)
 				return;
-			Dialogs.Add(f.GetType().Name + ": " + f.Text);
-			f.DialogResult = Answers.Count > 0 ? Answers.Dequeue()(f) : DialogResult.Cancel;
+			Dialogs.Add(f.GetType().Name);
+			int i = Answers.FindIndex(a => a.Key == f.GetType().Name);
+			Func<Form, DialogResult> answer = i < 0 ? (x => DialogResult.Cancel) : Answers[i].Value;
+			if (i >= 0)
+				Answers.RemoveAt(i);
+			f.DialogResult = answer(f);
+		}
+
+		/// <summary>
+		/// Pumps messages until the condition holds, for at most five seconds.
+		/// </summary>
+		public static void PumpUntil(Func<bool> Condition)
+		{
+			for (DateTime end = DateTime.Now.AddSeconds(5); !Condition() && DateTime.Now < end;)
+				Pump(50);
 		}
 
 		public static void Pump(int Milliseconds = 200)
