@@ -85,7 +85,7 @@ namespace SolnoRex.Tests
 				foreach (string symbol in new[] { "PRN", "AUX" })
 				{
 					mf.tbSymbol.Text = symbol;
-					Assert.Equal(symbol + symbol[2], mf.GetType().GetProperty("CurrentSymbol", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(mf));
+					Assert.Equal(symbol + symbol[2], Ui.Call(mf, "get_CurrentSymbol"));
 				}
 			});
 		}

@@ -91,11 +91,14 @@ namespace SolnoRex.Tests
 			if (f == null || f.DialogResult != DialogResult.None)
 				return;
 			Dialogs.Add(f.GetType().Name);
+			DialogResult result = DialogResult.Cancel;
 			int i = Answers.FindIndex(a => a.Key == f.GetType().Name);
-			Func<Form, DialogResult> answer = i < 0 ? (x => DialogResult.Cancel) : Answers[i].Value;
 			if (i >= 0)
+			{
+				result = Answers[i].Value(f);
 				Answers.RemoveAt(i);
-			f.DialogResult = answer(f);
+			}
+			f.DialogResult = result;
 		}
 
 		/// <summary>
