@@ -1078,7 +1078,7 @@ namespace SolnoRex
 
 				if (demo_mode)
 				{
-					key = exCode.IndexOf(s.Split('-')[0], 0);
+					key = exCode.IndexOf(s, 0);
 					if (key < 0)
 					{
 						frmUnregistered_warning frm = new frmUnregistered_warning();

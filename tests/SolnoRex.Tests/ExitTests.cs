@@ -15,7 +15,8 @@ namespace SolnoRex.Tests
 			{
 				MainForm mf = Ui.Start();
 				Ui.WriteNqd(Ui.Historical, "BHP", "BHP_BHP", "46.50_1000_45.50_46.00_45.90_20240102");
-				Ui.Open(mf, "BHP-W");
+				Ui.Open(mf, "BHP");
+				Ui.Field<ComboBox>(mf, "cbCycle").SelectedItem = "Weekly";
 
 				Ui.Click(mf, "File", "Exit Save All");
 

@@ -153,9 +153,13 @@ namespace SolnoRex.Tests
 				Assert.Equal(new[] { "FrmConnectionProb", "frmUnregistered_warning" }, Ui.Dialogs);
 				Assert.True(mf.demo_mode);
 
-				Ui.Open(mf, "XYZ");
-				Assert.Equal("frmUnregistered_warning", Ui.Dialogs.Last());
-				Assert.Empty(mf.MdiChildren);
+				foreach (string symbol in new[] { "XYZ", "BHP-M" })
+				{
+					Ui.Open(mf, symbol);
+					Assert.Equal("frmUnregistered_warning", Ui.Dialogs.Last());
+					Assert.Empty(mf.MdiChildren);
+				}
+				Assert.Equal(4, Ui.Dialogs.Count);
 			});
 		}
 	}

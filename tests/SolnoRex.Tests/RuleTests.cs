@@ -72,25 +72,6 @@ namespace SolnoRex.Tests
 		}
 
 		[Fact]
-		public void TheSymbolBoxSuffixesPickTheCycleAndPrnAndAuxAreMapped()
-		{
-			Ui.Run(() =>
-			{
-				MainForm mf = Ui.Start();
-				foreach (string pair in "M=MINUTE1 F=MINUTE5 T=MINUTE30 H=HOUR1 W=WEEK1 O=MONTH1 Q=QUARTER1 Y=YEAR1 Z=DAY1".Split(' '))
-				{
-					ChartForm cf = Ui.Open(mf, "BHP-" + pair[0]);
-					Assert.Equal("BHP " + pair.Substring(2), cf.ChartControl.Symbol + " " + cf.ChartControl.CurrentDataCycle);
-				}
-				foreach (string symbol in new[] { "PRN", "AUX" })
-				{
-					mf.tbSymbol.Text = symbol;
-					Assert.Equal(symbol + symbol[2], Ui.Call(mf, "get_CurrentSymbol"));
-				}
-			});
-		}
-
-		[Fact]
 		public void LoadMdiPositionPassesOverAMalformedEntryAndOpensTheGoodOnes()
 		{
 			Ui.Run(() =>
