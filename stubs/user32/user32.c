@@ -43,12 +43,16 @@ unsigned long GetWindow(unsigned long hwnd, unsigned int cmd)
 	frame = parent_of(hwnd);
 	if (!frame || !XQueryTree(display, parent_of(frame), &root, &parent, &children, &n))
 		return 0;
-	/* XQueryTree lists bottom to top: keep the mapped ones, top first, skipping the hidden
-	 * scroll bars and size grip. */
+	/* XQueryTree lists bottom to top: keep the mapped chart frames, top first. Each frame carries
+	 * its caption as its name; the MdiClient's scroll bars and size grip carry an empty one. */
 	Window frames[n ? n : 1];
 	for (i = n; i-- > 0;) {
 		XWindowAttributes a;
-		if (XGetWindowAttributes(display, children[i], &a) && a.map_state != IsUnmapped) {
+		char *name = NULL;
+		int named = XFetchName(display, children[i], &name) && name && *name;
+		if (name)
+			XFree(name);
+		if (named && XGetWindowAttributes(display, children[i], &a) && a.map_state != IsUnmapped) {
 			if (children[i] == frame)
 				at = count;
 			frames[count++] = children[i];
