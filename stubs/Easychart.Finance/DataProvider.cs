@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 
 namespace Easychart.Finance.DataProvider
@@ -19,11 +20,9 @@ namespace Easychart.Finance.DataProvider
 		static readonly string[] Fields = { "OPEN", "HIGH", "LOW", "CLOSE", "VOLUME", "DATE", "PRE" };
 		readonly Dictionary<string, double[]> Data = new Dictionary<string, double[]>();
 		readonly Dictionary<string, string> Strings = new Dictionary<string, string>();
-		public DataManagerBase DataManager;
 
 		public CommonDataProvider(DataManagerBase DataManager)
 		{
-			this.DataManager = DataManager;
 		}
 		public static CommonDataProvider Empty => new CommonDataProvider(null);
 
@@ -39,6 +38,40 @@ namespace Easychart.Finance.DataProvider
 		public int Count => this["DATE"].Length;
 		public void SetStringData(string Name, string Value) => Strings[Name] = Value;
 		public string GetStringData(string Name) => Strings.TryGetValue(Name, out string Value) ? Value : null;
+
+		/// <summary>
+		/// One bar per period of the cycle: the open of its first bar, the highest high, the lowest
+		/// low, the close (and pre) of its last bar, the volume summed, the date of its first bar.
+		/// </summary>
+		internal CommonDataProvider Merge(DataCycle Cycle)
+		{
+			double[] Dates = this["DATE"];
+			List<double[]> Bars = new List<double[]>();
+			long Last = long.MinValue;
+			for (int i = 0; i < Dates.Length; i++)
+			{
+				// In the order of Fields: open, high, low, close, volume, date, pre.
+				double[] Bar = Fields.Select(f => this[f][i]).ToArray();
+				long Period = Cycle.PeriodOf(DateTime.FromOADate(Dates[i]));
+				if (Period != Last)
+					Bars.Add(Bar);
+				else
+				{
+					double[] Merged = Bars[Bars.Count - 1];
+					Merged[1] = Math.Max(Merged[1], Bar[1]);
+					Merged[2] = Math.Min(Merged[2], Bar[2]);
+					Merged[3] = Bar[3];
+					Merged[4] += Bar[4];
+					Merged[6] = Bar[6];
+				}
+				Last = Period;
+			}
+			CommonDataProvider cdp = new CommonDataProvider(null);
+			cdp.LoadBinary(Fields.Select((f, j) => Bars.Select(b => b[j]).ToArray()).ToArray());
+			foreach (KeyValuePair<string, string> s in Strings)
+				cdp.Strings[s.Key] = s.Value;
+			return cdp;
+		}
 	}
 
 	public abstract class DataManagerBase

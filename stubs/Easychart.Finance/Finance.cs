@@ -30,6 +30,25 @@ namespace Easychart.Finance
 			return new DataCycle { CycleBase = (CycleBase)Enum.Parse(typeof(CycleBase), Text.Substring(0, i), true), Repeat = int.Parse(Text.Substring(i)) };
 		}
 		public override string ToString() => CycleBase.ToString().ToUpperInvariant() + Repeat;
+
+		/// <summary>
+		/// The period of this cycle a time falls in: minutes and hours count from midnight, days
+		/// and weeks from Monday 1 January of year 1, months, quarters and years by the calendar.
+		/// </summary>
+		internal long PeriodOf(DateTime Time)
+		{
+			int Minutes = (int)Time.TimeOfDay.TotalMinutes, Days = (Time.Date - DateTime.MinValue).Days, Months = (Time.Year - 1) * 12 + Time.Month - 1;
+			switch (CycleBase)
+			{
+				case CycleBase.Minute: return Days * 1440L + Minutes / Repeat;
+				case CycleBase.Hour: return Days * 1440L + Minutes / (60 * Repeat);
+				case CycleBase.Day: return Days / Repeat;
+				case CycleBase.Week: return Days / (7 * Repeat);
+				case CycleBase.Month: return Months / Repeat;
+				case CycleBase.Quarter: return Months / (3 * Repeat);
+				default: return Months / (12 * Repeat);
+			}
+		}
 	}
 
 	public class FormulaHelper
@@ -81,7 +100,6 @@ namespace Easychart.Finance
 
 	public class FormulaSkin
 	{
-		public string Name;
 		public XFormatCollection AllXFormats;
 	}
 

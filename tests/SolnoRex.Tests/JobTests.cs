@@ -50,6 +50,11 @@ namespace SolnoRex.Tests
 				cbCycle.SelectedItem = "Daily";
 				Assert.Equal(new[] { 46.0, 47.0 }, cf.ChartControl.Chart.DataProvider["CLOSE"]);
 				Assert.Equal("BHP - Daily - BHP Group Limited", cf.Text);
+
+				// Both days lie in one week: one bar, closing at its last day's close.
+				cbCycle.SelectedItem = "Weekly";
+				Assert.Equal(new[] { 47.0 }, cf.ChartControl.Chart.DataProvider["CLOSE"]);
+				Assert.Equal(new[] { 2200.0 }, cf.ChartControl.Chart.DataProvider["VOLUME"]);
 			});
 		}
 
