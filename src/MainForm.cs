@@ -227,6 +227,7 @@ namespace SolnoRex
 			fswIntraday = new FileSystemWatcher(IntradayPath);
 			fswIntraday.Changed += new FileSystemEventHandler(fsw_Changed);
 			fswIntraday.Created += new FileSystemEventHandler(fsw_Changed);
+			fswIntraday.SynchronizingObject = this;
 			fswIntraday.EnableRaisingEvents = true;
 
 			HistoricalRoot = DataRoot + "Historical\\";
@@ -234,6 +235,7 @@ namespace SolnoRex
 			fswHistorical = new FileSystemWatcher(HistoricalRoot);
 			fswHistorical.Changed += new FileSystemEventHandler(fsw_Changed);
 			fswHistorical.Created += new FileSystemEventHandler(fsw_Changed);
+			fswHistorical.SynchronizingObject = this;
 			fswHistorical.EnableRaisingEvents = true;
 
 			RecreateHistoricalManager();

@@ -121,11 +121,14 @@ namespace SolnoRex.Tests
 			Ui.Run(() =>
 			{
 				ChartForm cf = OpenBhp(out MainForm mf);
+				int thread = 0;
+				cf.TextChanged += (s, e) => thread = Environment.CurrentManagedThreadId;
 
 				Ui.WriteNqd(Ui.Historical, "BHP", "BHP_New_Name", Bar1, Bar2, "48.50_1300_47.50_48.00_47.10_20240104");
 				Ui.PumpUntil(() => cf.Text.EndsWith("New Name"));
 
 				Assert.Equal("BHP - Daily - New Name", cf.Text);
+				Assert.Equal(Environment.CurrentManagedThreadId, thread);
 				Assert.Equal(3, cf.ChartControl.Chart.DataProvider.Count);
 			});
 		}
