@@ -487,9 +487,11 @@ namespace SolnoRex
 		void OnIntradayTimeChanged(object sender,EventArgs e)
 		{
 			MenuItem mi = sender as MenuItem;
-			mi.Checked = !mi.Checked;
+			// A merged menu may hand on a copy of the item: the chart's own item keeps the state.
+			this.miIntradayTime.Checked = mi.Checked = !mi.Checked;
 			// The cycle is unchanged, but its settings are reapplied so the new check state takes
-			// effect at once.
+			// effect at once; the drawn objects are saved before they are loaded again.
+			ChartControl_BeforeCycleChange(this,null);
 			ChartControl_AfterCycleChange(this,null);
 		}
 

@@ -46,6 +46,8 @@ namespace SolnoRex.Tests
 				Assert.Equal(new[] { 2.0, 3.0 }, cf.ChartControl.Chart.DataProvider["CLOSE"]);
 				Assert.Equal(new DateTime(2024, 1, 5), cf.ChartControl.StartTime);
 				Assert.Equal(new DateTime(2024, 1, 5, 23, 59, 59), cf.ChartControl.EndTime);
+				Ui.Click(mf, "Chart", "Intraday Fixed Time Frame");
+				Assert.True(cf.ChartControl.FixedTime);
 
 				cbCycle.SelectedItem = "Daily";
 				Assert.Equal(new[] { 46.0, 47.0 }, cf.ChartControl.Chart.DataProvider["CLOSE"]);
