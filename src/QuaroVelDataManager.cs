@@ -150,7 +150,7 @@ namespace SolnoRex
 					// lose precision on a save and reload.
 					sw.WriteLine(H[i].ToString("f2", nfi) + "_" + V[i].ToString("f2", nfi)+"_"
 						+ L[i].ToString("f2", nfi) + "_" + C[i].ToString("f2", nfi) + "_" + O[i].ToString("f2", nfi)
-						+"_" + DateTime.FromOADate(T[i]).ToString("yyyyMMdd", dtfi));
+						+"_" + DateTime.FromOADate(T[i]).ToString(Intraday ? "yyyyMMddHHmmss" : "yyyyMMdd", dtfi));
 				}
 			}
 		}

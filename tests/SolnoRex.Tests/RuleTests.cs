@@ -60,7 +60,7 @@ namespace SolnoRex.Tests
 		}
 
 		[Fact]
-		public void TheIntradayManagerLoadsFourteenDigitStampsAndRefusesADailyDate()
+		public void TheIntradayManagerSavesAndLoadsFourteenDigitStampsAndRefusesADailyDate()
 		{
 			string folder = Folder("Intraday");
 			QuaroVelIntraDataManager dm = new QuaroVelIntraDataManager(folder);
@@ -69,6 +69,10 @@ namespace SolnoRex.Tests
 
 			Assert.Equal(new DateTime(2024, 1, 5, 9, 30, 0), DateTime.FromOADate(dm.GetData("ABC", 100)["DATE"][0]));
 			Assert.Throws<FormatException>(() => dm.GetData("DAY", 100));
+
+			// What it saves, it reads back with the time of day.
+			dm.SaveData("SAV", dm.GetData("ABC", 100), true);
+			Assert.Equal(new DateTime(2024, 1, 5, 9, 30, 0), DateTime.FromOADate(dm.GetData("SAV", 100)["DATE"][0]));
 		}
 
 		[Fact]
