@@ -38,12 +38,11 @@ namespace SolnoRex
                     while (true)
                     {
                         xBuf = sr.ReadLine();
-                        // Reading stops at the first blank line, so any entries after an empty
-                        // line are never loaded.
-                        if (xBuf == null || xBuf == "") break;
+                        if (xBuf == null) break;
                         xFind = xBuf.IndexOf ('=');
                         // Only the first '=' splits key from value, so values may contain '=';
-                        // lines without '=' are skipped and a repeated key keeps its last value.
+                        // lines without '=', blank ones too, are skipped and a repeated key keeps
+                        // its last value.
                         if (xFind >= 0) nv[xBuf.Substring(0,xFind)] = xBuf.Substring (xFind + 1);
                     }
                 }

@@ -21,7 +21,7 @@ namespace SolnoRex.Tests
 		}
 
 		[Fact]
-		public void ConfigStopsAtABlankLineSplitsAtTheFirstEqualsAndSavesTheDefaultOfAnEmptyValue()
+		public void ConfigPassesOverABlankLineSplitsAtTheFirstEqualsAndSavesTheDefaultOfAnEmptyValue()
 		{
 			string file = Folder("Config") + "c.dat";
 			File.WriteAllText(file, "a=1\nb=x=y\nc=\n\nd=4\n");
@@ -29,7 +29,7 @@ namespace SolnoRex.Tests
 
 			Assert.Equal(1, c.Read("a", 0));
 			Assert.Equal("x=y", c.Read("b"));
-			Assert.Equal(7, c.Read("d", 7));
+			Assert.Equal(4, c.Read("d", 7));
 			Assert.Equal("def", c.Read("c", "def"));
 			c.Save();
 			Assert.Contains("c=def", File.ReadAllLines(file));
