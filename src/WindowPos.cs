@@ -44,7 +44,7 @@ namespace SolnoRex
 		/// </summary>
 		public static void ControlBringToFront(Control control)
 		{
-			bool bResult = WindowPos.SetWindowPos(
+			WindowPos.SetWindowPos(
 					control.Handle, // handle to window
 					WindowPos.GetWindow(
 						WindowPos.GetWindow(
@@ -60,7 +60,7 @@ namespace SolnoRex
 		}
 		public static void ControlSendToBack(Control control)
 		{
-			bool bResult = WindowPos.SetWindowPos(
+			WindowPos.SetWindowPos(
 				control.Handle, // handle to window
 				WindowPos.GetWindow(control.Handle,GW_HWNDLAST),
 				0,								// horizontal position
@@ -83,13 +83,12 @@ namespace SolnoRex
 			{
 				// Location and Size are turned into strings by their type converters, so a reader
 				// has to use the same converters to restore them.
-				Form f = (Form)Control.FromHandle(hWnd);
 				TypeConverter cvt1 = TypeDescriptor.GetConverter(typeof(System.Drawing.Point));
 				TypeConverter cvt2 = TypeDescriptor.GetConverter(typeof(System.Drawing.Size));
 
-				ChartForm cf = (ChartForm)f;
+				ChartForm cf = (ChartForm)Control.FromHandle(hWnd);
 				string s = cf.ChartControl.Symbol + "_" + cf.WindowState + "_" + cf.ChartControl.CurrentDataCycle + "_" +
-					cvt1.ConvertToString(f.Location) + "_" + cvt2.ConvertToString(f.Size);
+					cvt1.ConvertToString(cf.Location) + "_" + cvt2.ConvertToString(cf.Size);
 				al.Add(s);
 				hWnd = GetWindow(hWnd, GW_HWNDNEXT);
 			}
@@ -105,7 +104,7 @@ namespace SolnoRex
 
 			// Inserting after the window two places above moves this control up by one.
 			// SWP_NOACTIVATE leaves focus where it was.
-			bool bResult = WindowPos.SetWindowPos(
+			WindowPos.SetWindowPos(
 				control.Handle, // handle to window
 				WindowPos.GetWindow(
 							WindowPos.GetWindow(control.Handle, GW_HWNDPREV),
@@ -126,7 +125,7 @@ namespace SolnoRex
 				return;
 
 			// Inserting after the next window moves this control down by one place.
-			bool bResult = WindowPos.SetWindowPos(
+			WindowPos.SetWindowPos(
 				control.Handle, // handle to window
 				WindowPos.GetWindow(control.Handle, GW_HWNDNEXT),
 				0,								// horizontal position
