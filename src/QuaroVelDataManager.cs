@@ -60,15 +60,14 @@ namespace SolnoRex
 				// Field order on disk is high, volume, low, close, open, date, matching what
 				// SaveData writes.
 				string[] items = one.Split('_');
-				int j = i;
-				H[j] = double.Parse(items[0], nfi);
-				V[j] = double.Parse(items[1], nfi);
-				L[j] = double.Parse(items[2], nfi);
-				C[j] = double.Parse(items[3], nfi);
-				O[j] = double.Parse(items[4], nfi);
-				T[j] = DateTime.ParseExact(items[5], "yyyyMMdd", dtfi).ToOADate();
+				H[i] = double.Parse(items[0], nfi);
+				V[i] = double.Parse(items[1], nfi);
+				L[i] = double.Parse(items[2], nfi);
+				C[i] = double.Parse(items[3], nfi);
+				O[i] = double.Parse(items[4], nfi);
+				T[i] = DateTime.ParseExact(items[5], "yyyyMMdd", dtfi).ToOADate();
 				// PRE is filled from the same field as the close.
-				PRE[j] = double.Parse(items[3], nfi);
+				PRE[i] = double.Parse(items[3], nfi);
 			}
 			CommonDataProvider cdp = new CommonDataProvider(this);
 			// This array order (open, high, low, close, volume, date, pre) differs from the file's

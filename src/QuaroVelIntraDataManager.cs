@@ -44,17 +44,16 @@ namespace SolnoRex
 			{
 				string one = (string)al[i];
 				string[] items = one.Split('_');
-				int j = i;
-				H[j] = double.Parse(items[0], nfi);
-				V[j] = double.Parse(items[1], nfi);
-				L[j] = double.Parse(items[2], nfi);
-				C[j] = double.Parse(items[3], nfi);
-				O[j] = double.Parse(items[4], nfi);
+				H[i] = double.Parse(items[0], nfi);
+				V[i] = double.Parse(items[1], nfi);
+				L[i] = double.Parse(items[2], nfi);
+				C[i] = double.Parse(items[3], nfi);
+				O[i] = double.Parse(items[4], nfi);
 				// A 14-digit stamp, e.g. "20240105093000" for 09:30:00. A daily 8-digit date
 				// throws FormatException here, and since GetData only catches IOException it
 				// propagates.
-				T[j] = DateTime.ParseExact(items[5], "yyyyMMddHHmmss", dtfi).ToOADate();
-				PRE[j] = double.Parse(items[3], nfi);
+				T[i] = DateTime.ParseExact(items[5], "yyyyMMddHHmmss", dtfi).ToOADate();
+				PRE[i] = double.Parse(items[3], nfi);
 			}
 			CommonDataProvider cdp = new CommonDataProvider(this);
 			cdp.LoadBinary(new double[][] { O, H, L, C, V, T, PRE });
