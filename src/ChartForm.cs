@@ -52,14 +52,14 @@ namespace SolnoRex
 			if(C == null)
 				return;
 			// double.MinValue marks a key that is absent. A stored 0 is also treated as unset.
-			double lo = C.Read("ChartControl.StartTime",double.MinValue);
+			double time = C.Read("ChartControl.StartTime",double.MinValue);
 			// When no start time is stored, the current StartTime is kept.
-			if(lo != double.MinValue && lo != 0)
-				this.ChartControl.StartTime = DateTime.FromOADate(lo);
+			if(time != double.MinValue && time != 0)
+				this.ChartControl.StartTime = DateTime.FromOADate(time);
 
-			lo = C.Read("ChartControl.EndTime",double.MinValue);
-			if(lo != double.MinValue && lo != 0)
-				this.ChartControl.EndTime = DateTime.FromOADate(lo);
+			time = C.Read("ChartControl.EndTime",double.MinValue);
+			if(time != double.MinValue && time != 0)
+				this.ChartControl.EndTime = DateTime.FromOADate(time);
 			else
 				this.ChartControl.EndTime = DateTime.MinValue;
 
@@ -504,16 +504,16 @@ namespace SolnoRex
 			if(e.cdp != null)
 				if(e.dmb is QuaroVelIntraDataManager)
 				{
-					double[] lo = e.cdp["DATE"];
-					if(lo != null)
-						if(lo.Length>0)
+					double[] dates = e.cdp["DATE"];
+					if(dates != null)
+						if(dates.Length>0)
 						{
 							// Casting to int drops the time of day, so the range starts at
 							// midnight of the first bar's day. For example, 45000.6 becomes 45000.
-							this.ChartControl.StartTime = DateTime.FromOADate((int)lo[0]);
+							this.ChartControl.StartTime = DateTime.FromOADate((int)dates[0]);
 							// The range ends at 23:59:59 on the last bar's day. For example,
 							// 45012.3 becomes 45012 plus one day minus one second.
-							this.ChartControl.EndTime = DateTime.FromOADate((int)lo[lo.Length-1]).AddDays(1).AddSeconds(-1);
+							this.ChartControl.EndTime = DateTime.FromOADate((int)dates[dates.Length-1]).AddDays(1).AddSeconds(-1);
 						}
 				}
 		}
