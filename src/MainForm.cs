@@ -182,7 +182,7 @@ namespace SolnoRex
             public clsStuff()
             {
             }
-            public string ConnectionErrror;
+            public string ConnectionError;
         }
 
         #endregion

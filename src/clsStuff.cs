@@ -12,7 +12,7 @@ namespace SolnoRex
         public clsStuff()
         {
         }
-        public string ConnectionErrror
+        public string ConnectionError
         {
             // Always returns null and discards assigned values, so no connection error is ever
             // reported.
