@@ -1182,7 +1182,7 @@ namespace SolnoRex
 		private void miLoadYahoo_Click(object sender, System.EventArgs e)
 		{
 			string quote = InputBox.ShowInputBox("Quote:", "MSFT");
-			if (quote != "") nqdm.SaveData(quote, ((DataManagerBase)new YahooDataManager())[quote, 730], false);
+			if (quote != "") nqdm.SaveData(quote, new YahooDataManager()[quote, 730], false);
 		}
 
 		private void miObject_Click(object sender, System.EventArgs e)
