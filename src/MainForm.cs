@@ -1531,8 +1531,7 @@ namespace SolnoRex
 
 		private void menuItem2_Click(object sender, System.EventArgs e)
 		{
-			Form2 abbout = new Form2();
-			abbout.ShowDialog();
+			new AboutForm().ShowDialog();
 		}
 
 		private void statusBar1_PanelClick(object sender, System.Windows.Forms.StatusBarPanelClickEventArgs e)

@@ -5,12 +5,12 @@ namespace SolnoRex
 	/// <summary>
 	/// The About box.
 	/// </summary>
-	public class Form2 : System.Windows.Forms.Form
+	public class AboutForm : System.Windows.Forms.Form
 	{
 		private System.Windows.Forms.Label lMessage;
 		private System.Windows.Forms.Button btnOK;
 
-		public Form2()
+		public AboutForm()
 		{
 			this.InitializeComponent();
 		}
@@ -43,7 +43,7 @@ namespace SolnoRex
 			this.btnOK.TabIndex = 1;
 			this.btnOK.Text = "OK";
 			// 
-			// Form2
+			// AboutForm
 			// 
 			this.AcceptButton = this.btnOK;
 			this.AutoScaleBaseSize = new System.Drawing.Size(6, 14);
@@ -54,7 +54,7 @@ namespace SolnoRex
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
-			this.Name = "Form2";
+			this.Name = "AboutForm";
 			this.ShowInTaskbar = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "About Quarovel Charts";
