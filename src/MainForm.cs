@@ -87,16 +87,16 @@ namespace SolnoRex
 		private System.Windows.Forms.ToolBarButton toolBarButton1;
 		private System.Windows.Forms.ToolBarButton toolBarButton2;
 		private System.Windows.Forms.Timer timer1;
-		private System.Windows.Forms.MenuItem menuItem1;
-		private System.Windows.Forms.MenuItem menuItem2;
-		private System.Windows.Forms.MenuItem menuItem3;
+		private System.Windows.Forms.MenuItem miSkins;
+		private System.Windows.Forms.MenuItem miAbout;
+		private System.Windows.Forms.MenuItem miRegister;
 		private System.Windows.Forms.ToolBarButton toolBarButton3;
-		private System.Windows.Forms.Button button1;
+		private System.Windows.Forms.Button btnCodeSearch;
 		private System.Windows.Forms.ToolBarButton toolBarButton4;
 		private System.Windows.Forms.ToolBarButton tbprint;
 		private System.Windows.Forms.ToolBarButton toolBarButton5;
 		private System.Windows.Forms.MenuItem menuItem5;
-		private System.Windows.Forms.MenuItem menuItem6;
+		private System.Windows.Forms.MenuItem miCodeSearch;
 		private System.Windows.Forms.Label label1;
 		private bool toolVisible;
 
@@ -320,7 +320,7 @@ namespace SolnoRex
 			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(MainForm));
             this.pnSymbols = new System.Windows.Forms.Panel();
 			this.label1 = new System.Windows.Forms.Label();
-			this.button1 = new System.Windows.Forms.Button();
+			this.btnCodeSearch = new System.Windows.Forms.Button();
 			this.cbRenderType = new System.Windows.Forms.ComboBox();
 			this.cbCycle = new System.Windows.Forms.ComboBox();
 			this.ToolBar = new System.Windows.Forms.ToolBar();
@@ -350,7 +350,7 @@ namespace SolnoRex
 			this.miFile = new System.Windows.Forms.MenuItem();
 			this.miDownloader = new System.Windows.Forms.MenuItem();
 			this.miLoadYahoo = new System.Windows.Forms.MenuItem();
-			this.menuItem6 = new System.Windows.Forms.MenuItem();
+			this.miCodeSearch = new System.Windows.Forms.MenuItem();
 			this.menuItem5 = new System.Windows.Forms.MenuItem();
 			this.miHistorical = new System.Windows.Forms.MenuItem();
 			this.miIntraday = new System.Windows.Forms.MenuItem();
@@ -362,7 +362,7 @@ namespace SolnoRex
 			this.miExit = new System.Windows.Forms.MenuItem();
 			this.miExitWithoutSave = new System.Windows.Forms.MenuItem();
 			this.miExitSaveAll = new System.Windows.Forms.MenuItem();
-			this.menuItem1 = new System.Windows.Forms.MenuItem();
+			this.miSkins = new System.Windows.Forms.MenuItem();
 			this.miView = new System.Windows.Forms.MenuItem();
 			this.miObject = new System.Windows.Forms.MenuItem();
 			this.miWindows = new System.Windows.Forms.MenuItem();
@@ -372,8 +372,8 @@ namespace SolnoRex
 			this.miHorizontal = new System.Windows.Forms.MenuItem();
 			this.miHelp = new System.Windows.Forms.MenuItem();
 			this.miWebSite = new System.Windows.Forms.MenuItem();
-			this.menuItem3 = new System.Windows.Forms.MenuItem();
-			this.menuItem2 = new System.Windows.Forms.MenuItem();
+			this.miRegister = new System.Windows.Forms.MenuItem();
+			this.miAbout = new System.Windows.Forms.MenuItem();
 			this.tcObject = new System.Windows.Forms.TabControl();
 			this.tpObjectTool = new System.Windows.Forms.TabPage();
 			this.ObjectTool = new Easychart.Finance.Objects.ObjectToolPanel();
@@ -396,7 +396,7 @@ namespace SolnoRex
 			// pnSymbols
 			// 
 			this.pnSymbols.Controls.Add(this.label1);
-			this.pnSymbols.Controls.Add(this.button1);
+			this.pnSymbols.Controls.Add(this.btnCodeSearch);
 			this.pnSymbols.Controls.Add(this.cbRenderType);
 			this.pnSymbols.Controls.Add(this.cbCycle);
 			this.pnSymbols.Controls.Add(this.ToolBar);
@@ -417,17 +417,17 @@ namespace SolnoRex
 			this.label1.Size = new System.Drawing.Size(190, 15);
 			this.label1.TabIndex = 5;
 			// 
-			// button1
+			// btnCodeSearch
 			// 
-			this.button1.BackColor = System.Drawing.SystemColors.Control;
-			this.button1.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-			this.button1.Image = ((System.Drawing.Image)(resources.GetObject("button1.Image")));
-			this.button1.Location = new System.Drawing.Point(118, 5);
-			this.button1.Name = "button1";
-			this.button1.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
-			this.button1.Size = new System.Drawing.Size(19, 20);
-			this.button1.TabIndex = 4;
-			this.button1.Click += new System.EventHandler(this.button1_Click1);
+			this.btnCodeSearch.BackColor = System.Drawing.SystemColors.Control;
+			this.btnCodeSearch.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+			this.btnCodeSearch.Image = ((System.Drawing.Image)(resources.GetObject("btnCodeSearch.Image")));
+			this.btnCodeSearch.Location = new System.Drawing.Point(118, 5);
+			this.btnCodeSearch.Name = "btnCodeSearch";
+			this.btnCodeSearch.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
+			this.btnCodeSearch.Size = new System.Drawing.Size(19, 20);
+			this.btnCodeSearch.TabIndex = 4;
+			this.btnCodeSearch.Click += new System.EventHandler(this.btnCodeSearch_Click);
 			// 
 			// cbRenderType
 			// 
@@ -616,7 +616,7 @@ namespace SolnoRex
 			this.miFile.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																				   this.miDownloader,
 																				   this.miLoadYahoo,
-																				   this.menuItem6,
+																				   this.miCodeSearch,
 																				   this.menuItem5,
 																				   this.miHistorical,
 																				   this.miIntraday,
@@ -628,7 +628,7 @@ namespace SolnoRex
 																				   this.miExit,
 																				   this.miExitWithoutSave,
 																				   this.miExitSaveAll,
-																				   this.menuItem1});
+																				   this.miSkins});
 			this.miFile.Text = "&File";
 			// 
 			// miDownloader
@@ -644,11 +644,11 @@ namespace SolnoRex
 			this.miLoadYahoo.Visible = false;
 			this.miLoadYahoo.Click += new System.EventHandler(this.miLoadYahoo_Click);
 			// 
-			// menuItem6
+			// miCodeSearch
 			// 
-			this.menuItem6.Index = 2;
-			this.menuItem6.Text = "ASX &Code Search";
-			this.menuItem6.Click += new System.EventHandler(this.menuItem6_Click);
+			this.miCodeSearch.Index = 2;
+			this.miCodeSearch.Text = "ASX &Code Search";
+			this.miCodeSearch.Click += new System.EventHandler(this.miCodeSearch_Click);
 			// 
 			// menuItem5
 			// 
@@ -714,12 +714,12 @@ namespace SolnoRex
 			this.miExitSaveAll.Text = "Exit Save All";
 			this.miExitSaveAll.Click += new System.EventHandler(this.miExit_Click);
 			// 
-			// menuItem1
+			// miSkins
 			// 
-			this.menuItem1.Index = 14;
-			this.menuItem1.Text = "Skins";
-			this.menuItem1.Visible = false;
-			this.menuItem1.Click += new System.EventHandler(this.menuItem1_Click);
+			this.miSkins.Index = 14;
+			this.miSkins.Text = "Skins";
+			this.miSkins.Visible = false;
+			this.miSkins.Click += new System.EventHandler(this.miSkins_Click);
 			// 
 			// miView
 			// 
@@ -778,8 +778,8 @@ namespace SolnoRex
 			this.miHelp.Index = 3;
 			this.miHelp.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																				   this.miWebSite,
-																				   this.menuItem3,
-																				   this.menuItem2});
+																				   this.miRegister,
+																				   this.miAbout});
 			this.miHelp.MergeOrder = 300;
 			this.miHelp.Text = "&Help";
 			// 
@@ -789,17 +789,17 @@ namespace SolnoRex
 			this.miWebSite.Text = "Online Help Files";
 			this.miWebSite.Click += new System.EventHandler(this.miWebSite_Click);
 			// 
-			// menuItem3
+			// miRegister
 			// 
-			this.menuItem3.Index = 1;
-			this.menuItem3.Text = "Register";
-			this.menuItem3.Click += new System.EventHandler(this.menuItem3_Click);
+			this.miRegister.Index = 1;
+			this.miRegister.Text = "Register";
+			this.miRegister.Click += new System.EventHandler(this.miRegister_Click);
 			// 
-			// menuItem2
+			// miAbout
 			// 
-			this.menuItem2.Index = 2;
-			this.menuItem2.Text = "About";
-			this.menuItem2.Click += new System.EventHandler(this.menuItem2_Click);
+			this.miAbout.Index = 2;
+			this.miAbout.Text = "About";
+			this.miAbout.Click += new System.EventHandler(this.miAbout_Click);
 			// 
 			// tcObject
 			// 
@@ -1525,11 +1525,11 @@ namespace SolnoRex
 
 		}
 
-		private void menuItem1_Click(object sender, System.EventArgs e)
+		private void miSkins_Click(object sender, System.EventArgs e)
 		{
 		}
 
-		private void menuItem2_Click(object sender, System.EventArgs e)
+		private void miAbout_Click(object sender, System.EventArgs e)
 		{
 			new AboutForm().ShowDialog();
 		}
@@ -1549,7 +1549,7 @@ namespace SolnoRex
 
 		}
 
-		private void menuItem3_Click(object sender, System.EventArgs e)
+		private void miRegister_Click(object sender, System.EventArgs e)
 		{
 			Process libRef = new Process();
 			libRef.StartInfo.FileName = "http://www.charts.example/register.asp";
@@ -1561,7 +1561,7 @@ namespace SolnoRex
 
 		}
 
-		private void button1_Click1(object sender, System.EventArgs e)
+		private void btnCodeSearch_Click(object sender, System.EventArgs e)
 		{
 			Process libRef = new Process();
 			libRef.StartInfo.FileName = "NQCL.exe";
@@ -1575,7 +1575,7 @@ namespace SolnoRex
 			if (cf != null) cwc = cf.ChartControl;
 		}
 
-		private void menuItem6_Click(object sender, System.EventArgs e)
+		private void miCodeSearch_Click(object sender, System.EventArgs e)
 		{
 			Application.DoEvents();
 			Process newProcess = new Process();
