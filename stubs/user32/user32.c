@@ -1,4 +1,4 @@
-/* Stand-in for the one call of Windows' user32.dll that a job makes, GetWindow, over Mono's X11
+/* Stand-in for the one call of Windows' user32.dll that the program makes, GetWindow, over Mono's X11
  * windows: built into libuser32.so, which Mono loads for [DllImport("user32.dll")]. See README.md.
  * A control's handle is its X client window; its parent is the frame window, whose parent is the
  * MdiClient's client window. GetWindow walks the mapped frames there, top first. */
