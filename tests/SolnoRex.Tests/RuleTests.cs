@@ -76,6 +76,20 @@ namespace SolnoRex.Tests
 		}
 
 		[Fact]
+		public void TheSymbolBoxMapsPrnAndAuxToTheirFileNames()
+		{
+			Ui.Run(() =>
+			{
+				MainForm mf = Ui.Start();
+				foreach (string symbol in new[] { "PRN", "AUX" })
+				{
+					mf.tbSymbol.Text = symbol;
+					Assert.Equal(symbol + symbol[2], Ui.Call(mf, "get_CurrentSymbol"));
+				}
+			});
+		}
+
+		[Fact]
 		public void LoadMdiPositionPassesOverAMalformedEntryAndOpensTheGoodOnes()
 		{
 			Ui.Run(() =>
